@@ -1,0 +1,49 @@
+using System;
+using System.Web;
+using System.Web.UI.WebControls;
+using System.Web.UI.HtmlControls;
+using System.ComponentModel;
+
+
+using Welririx.Core;
+using Welririx.Core.ServerApplication;
+using Welririx.Core.BatchProcessing;
+
+using Welririx.UI.Web;
+using Welririx.UI.Web.Controls;
+using Welririx.UI.Web.Events;
+
+namespace Welririx.Billing
+{
+	/// <summary>
+	///		Summary description for ScheduleDateBillRun.
+	/// </summary>
+	public class ScheduleDateBillRun : System.Web.UI.UserControl
+	{
+		private void Page_Load(object sender, System.EventArgs e)
+		{
+		}
+
+		#region Web Form Designer generated code
+		override protected void OnInit(EventArgs e)
+		{
+			//
+			// CODEGEN: This call is required by the ASP.NET Web Form Designer.
+			//
+			InitializeComponent();
+			base.OnInit(e);
+		}
+		
+		/// <summary>
+		///		Required method for Designer support - do not modify
+		///		the contents of this method with the code editor.
+		/// </summary>
+		private void InitializeComponent()
+		{
+            this.EnableViewState = false;
+
+			this.Load += new System.EventHandler(this.Page_Load);
+		}
+		#endregion
+	}
+}
