@@ -58,9 +58,10 @@ namespace Welririx.Core.BatchProcessing
 			result += SwapView(uccParams.ID, SearchParamsUrl);
 			result += SetSwapGridUccProperties(uccGrid);
 			result += SwapView(uccGrid.ID, GridUrl);
+			DropDownBox ddbMoniker = FindControl<DropDownBox>("Moniker");
 			foreach (KeyValuePair<string, string> comp in CompList)
 			{
-				FindControl<DropDownBox>("Moniker").Items.Add(new DropDownItem(comp.Value, comp.Key, ""));
+				ddbMoniker.Items.Add(new DropDownItem(comp.Value, comp.Key, ""));
 			}
 			foreach (System.Web.UI.Control field in uccParams.Controls[0].Controls)
 			{

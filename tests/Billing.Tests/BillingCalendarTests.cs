@@ -122,36 +122,23 @@ namespace Welririx.Billing.Tests
 			Assert.Empty(addJobs.Page.Commands);
 		}
 
-		[Fact]
-		public void BillTypePopupFillsTheFieldFromTheSelectedRowAndAlwaysSetsFocus()
+		[Theory]
+		[InlineData("OnBillTypePopup", "BillType", "Welririx.Billing.TransactionLookupBillTypePopupApplet", "BillType.BillType")]
+		[InlineData("OnRouteIdPopup", "MeterReadingRoute", "Welririx.MeterManagement.Water.WaterMeterBillingRouteIdPopupApplet", "Route.RouteId")]
+		public void PopupFillsItsFieldFromTheSelectedRowAndAlwaysSetsFocus(string handler, string field, string popup, string cell)
 		{
 			VisualApplet applet = OpenLookup();
-			applet.SetControlValue("BillType", "RES");
+			applet.SetControlValue(field, "OLD");
 
-			Assert.True(applet.RaiseEvent("OnBillTypePopup", "BillType").IsSuccess);
-			Assert.Equal("Welririx.Billing.TransactionLookupBillTypePopupApplet", applet.ChildApplets.Last().Moniker);
-			Assert.Equal("RES", applet.ChildApplets.Last().Parameters);
-			Assert.Equal("BillType", ClosePopup(applet, "BillType.BillType", "COM"));
-			Assert.Equal("COM", Value(applet, "BillType"));
+			Assert.True(applet.RaiseEvent(handler, field).IsSuccess);
+			Assert.Equal(popup, applet.ChildApplets.Last().Moniker);
+			Assert.Equal("OLD", applet.ChildApplets.Last().Parameters);
+			Assert.Equal(field, ClosePopup(applet, cell, "NEW"));
+			Assert.Equal("NEW", Value(applet, field));
 
-			applet.RaiseEvent("OnBillTypePopup", "BillType");
-			Assert.Equal("BillType", ClosePopup(applet, null, null));
-			Assert.Equal("COM", Value(applet, "BillType"));
-		}
-
-		[Fact]
-		public void RoutePopupFillsTheFieldFromTheSelectedRowAndAlwaysSetsFocus()
-		{
-			VisualApplet applet = OpenLookup();
-
-			Assert.True(applet.RaiseEvent("OnRouteIdPopup", "MeterReadingRoute").IsSuccess);
-			Assert.Equal("Welririx.MeterManagement.Water.WaterMeterBillingRouteIdPopupApplet", applet.ChildApplets.Last().Moniker);
-			Assert.Equal("MeterReadingRoute", ClosePopup(applet, "Route.RouteId", "R07"));
-			Assert.Equal("R07", Value(applet, "MeterReadingRoute"));
-
-			applet.RaiseEvent("OnRouteIdPopup", "MeterReadingRoute");
-			Assert.Equal("MeterReadingRoute", ClosePopup(applet, null, null));
-			Assert.Equal("R07", Value(applet, "MeterReadingRoute"));
+			applet.RaiseEvent(handler, field);
+			Assert.Equal(field, ClosePopup(applet, null, null));
+			Assert.Equal("NEW", Value(applet, field));
 		}
 
 		[Fact]

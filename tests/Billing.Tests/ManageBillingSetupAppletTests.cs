@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Web.UI;
 
 using Welririx.Core;
 using Welririx.Core.AccessControl;
