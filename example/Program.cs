@@ -33,7 +33,7 @@ namespace Welririx.Billing.Example
 				{
 					case "open":
 						applet = VisualApplet.Create(words[1]);
-						result = applet.Open(user, words.Skip(2).Select(date => (object)DateTime.ParseExact(date, "yyyy-MM-dd", CultureInfo.InvariantCulture)).ToArray());
+						result = applet.Open(user, line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Skip(2).Select(date => (object)DateTime.ParseExact(date, "yyyy-MM-dd", CultureInfo.InvariantCulture)).ToArray());
 						break;
 					case "click":
 						result = applet.Click(words[1]);
