@@ -12,7 +12,7 @@ using Xunit;
 namespace Welririx.Billing.Tests
 {
 	/// <summary>
-	/// Jobs 4 to 8: the billing calendar lookup, add jobs, its popups and the job info viewer.
+	/// The billing calendar lookup, add jobs, its popups and the job info viewer.
 	/// </summary>
 	public class BillingCalendarTests
 	{

@@ -10,7 +10,7 @@ using Xunit;
 namespace Welririx.Billing.Tests
 {
 	/// <summary>
-	/// Jobs 1 to 3: the billing setup page, its links and its close.
+	/// The billing setup page, its links and its close.
 	/// </summary>
 	public class ManageBillingSetupAppletTests
 	{

@@ -9,7 +9,7 @@ using Xunit;
 namespace Welririx.Billing.Tests
 {
 	/// <summary>
-	/// Job 9: TaskHelper's look-ups over the BATCHPROCESSING config.
+	/// TaskHelper's look-ups over the BATCHPROCESSING config.
 	/// </summary>
 	public class TaskHelperTests
 	{
