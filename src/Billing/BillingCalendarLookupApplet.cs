@@ -73,7 +73,7 @@ namespace Welririx.Billing
                         EditBox mrRoute = FindControl<EditBox>("MeterReadingRoute");
                         mrRoute.Visible = false;
 
-                        Grid rGrid = FindControl<Grid>("gdSearch") as Grid;
+                        Grid rGrid = FindControl<Grid>("gdSearch");
                         if (rGrid != null)
                         {
                             foreach (GridColumn gCol in rGrid.Columns)

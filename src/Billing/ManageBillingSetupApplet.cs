@@ -156,7 +156,7 @@ namespace Welririx.Billing
 						m_iControlCount++;
 						GroupArea gaSubGroupArea = new GroupArea();
 						gaSubGroupArea.LayoutStyle = GroupArea.AutoLayoutStyle.ExactNumberOfColumns;
-						gaSubGroupArea.ID = ("gaGroup" + m_iControlCount.ToString());
+						gaSubGroupArea.ID = "gaGroup" + m_iControlCount.ToString();
 						gaSubGroupArea.Title = oGroupConfigElement.Title;
 						gaSubGroupArea.IconUrl = oGroupConfigElement.IconURL;
 
@@ -220,7 +220,7 @@ namespace Welririx.Billing
 						bValidChild = true;
 						sTitle = oMenuItemConfigElement.Title;
 						sMoniker = oMenuItemConfigElement.Moniker;
-						sAccessIDs = oMenuItemConfigElement.AccessID.ToString();
+						sAccessIDs = oMenuItemConfigElement.AccessID;
 					}
 
 					if (bValidChild && HasAccessToLink (sAccessIDs) )

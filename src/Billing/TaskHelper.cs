@@ -50,8 +50,7 @@ namespace Welririx.Core.BatchProcessing
 			{
 				ThrowInvalidTaskError(taskName, o);
 			}
-			string moniker = task.Moniker;
-			return moniker;
+			return task.Moniker;
 		}
 
 		public static string GetTaskMonikerWithTaskType(string taskName, object o, IAccessUser currentUser)
@@ -61,8 +60,7 @@ namespace Welririx.Core.BatchProcessing
 			{
 				ThrowInvalidTaskError(taskName, o);
 			}
-			string monikerWithType = task.Moniker + "." + ((int)task.TaskType).ToString();
-			return monikerWithType;
+			return task.Moniker + "." + ((int)task.TaskType).ToString();
 		}
 
 		public static bool GetTaskByMoniker(string moniker, out TaskConfigElement selectedTask)
