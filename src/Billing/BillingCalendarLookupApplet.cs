@@ -185,9 +185,9 @@ namespace Welririx.Billing
         {
             Result result = Result.Success;
 
-            string bTypes = GetControlValContaining<string>(VContext.SourceID);
+            string routeId = GetControlValContaining<string>(VContext.SourceID);
 
-            result += CallChildApplet("Welririx.MeterManagement.Water.WaterMeterBillingRouteIdPopupApplet", new EventDelegate(OnRouteIdPopupClose), bTypes);
+            result += CallChildApplet("Welririx.MeterManagement.Water.WaterMeterBillingRouteIdPopupApplet", new EventDelegate(OnRouteIdPopupClose), routeId);
 
             return result;
         }

@@ -18,7 +18,7 @@ using Welririx.Core.UIComponent.ActionMenu.Derived;
 namespace Welririx.Billing
 {
 	/// <summary>
-	/// Billing Settup Option Applet.
+	/// Billing Setup Option Applet.
 	/// </summary>
 	public class ManageBillingSetupApplet : Welririx.UI.Web.VisualApplet
 	{
@@ -289,7 +289,7 @@ namespace Welririx.Billing
 				string [] arrAccGroups = p_sACCIDs.Split('|');
 				foreach (string sGroupCombo in arrAccGroups)
 				{
-					bool bHasAcceessToCombo = true;
+					bool bHasAccessToCombo = true;
 					//AND the access fields together
 					string [] arrAccessAND = sGroupCombo.Split('+');
 					if (arrAccessAND.Length > 0)
@@ -298,16 +298,16 @@ namespace Welririx.Billing
 						{
 							if (! CurrentUser.HasAccess(Converter.CastToInt(sAccess)))
 							{
-								bHasAcceessToCombo = false;
+								bHasAccessToCombo = false;
 							}
 						}
 					}
 					else
 					{
-						bHasAcceessToCombo = false;
+						bHasAccessToCombo = false;
 					}
 					//OR the combos together
-					if (bHasAcceessToCombo)
+					if (bHasAccessToCombo)
 					{
 						HasAccessToLink = true;
 					}
